@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour; attaching it adds no behaviour to the GameObject.
+/// </summary>
+public class KTGameCenter : MonoBehaviour
+{
+}
