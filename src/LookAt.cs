@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LookAt : MonoBehaviour
+{
+	public Vector3 trigger;
+}

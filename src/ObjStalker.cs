@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ObjStalker : MonoBehaviour
+{
+	public GameObject tag_obj;
+}
