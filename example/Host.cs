@@ -1,0 +1,187 @@
+// The host's part, which Unity plays in the game: a stand-in scene built in code (no scene file),
+// placeholder effect prefabs with blank art, the inspector values from the command line, the click
+// on "Play", and the frames at 60 a second.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Host
+{
+	public static PlayParticle play;
+	// Each effect spawned, with the frame it came on.
+	public static readonly List<(int frame, GameObject obj)> spawned = new List<(int, GameObject)>();
+
+	public static void Main(string[] args)
+	{
+		run(args);
+	}
+
+	public static void run(string[] args)
+	{
+		build_scene();
+		send("Start");
+		int frames = -1;
+		foreach (string arg in args)
+		{
+			string[] kv = arg.Split('=', 2);
+			if (kv[0] == "seconds")
+			{
+				frames = (int)(float.Parse(kv[1], CultureInfo.InvariantCulture) * 60);
+			}
+			else
+			{
+				set(kv[0], kv[1]);
+			}
+		}
+		if (frames < 0)
+		{
+			int hits = play.Rengeki ? play.RengekiKaisuu : 1;
+			frames = play.EffectDat.Select(e => e.EffectWait).DefaultIfEmpty().Max() + Math.Max(hits - 1, 0) * play.RengekiKannkaku + 60;
+		}
+		GUI.click = new Vector3(Screen.width - 190, 80, 0);
+		send("OnGUI");
+		GUI.click = null;
+		Time.deltaTime = 1f / 60;
+		for (int frame = 1; frame <= frames; frame++)
+		{
+			int before = GameObject.scene.Count;
+			send("Update");
+			foreach (GameObject obj in GameObject.scene.Skip(before).Where(o => o.transform.parent == null).ToArray())
+			{
+				spawned.Add((frame, obj));
+				print("frame " + frame, obj);
+			}
+		}
+		Console.WriteLine("cam_layer {0}, req_efe_idx {1}", Glb.Wk.game_system.cam_layer, Glb.Wk.game_system.req_efe_idx);
+	}
+
+	static void build_scene()
+	{
+		GameObject.scene.Clear();
+		Resources.assets.Clear();
+		spawned.Clear();
+
+		GameObject ef007 = prefab("efe/ef007", 1, 0.5f, 2);
+		ef007.AddComponent<AudioSource>();
+		ef007.AddComponent<Move>().trigger = new Vector3(0, 1, 0);
+		child(ef007, "aim").AddComponent<LookAt>().trigger = new Vector3(0, 0, 1);
+		ef007.AddComponent<chr_mov>().mv_dat = new[] { 0, 1, 2, 3, 5 }.Select(m => new class_mv_dat { mode = m, y = 1 }).ToArray();
+
+		GameObject ef012 = prefab("efe/ef012", 0, 1, 27);
+		ef012.AddComponent<SeWait>();
+		ef012.AddComponent<AudioSource>();
+		Move drain = ef012.AddComponent<Move>();
+		drain.worldFlg = 2;
+		drain.drainFlg = 1;
+		Move both = child(ef012, "tail").AddComponent<Move>();
+		both.bothTagflg = 1;
+		both.drainFlg = 1;
+		ef012.AddComponent<cam_set>();
+		ef012.AddComponent<cam_set2>();
+		ef012.AddComponent<ObjStalker>();
+
+		GameObject ef020 = prefab("efe/ef020", -1, 0, 10);
+		Move axis = ef020.AddComponent<Move>();
+		axis.worldFlg = 1;
+		axis.trigger = new Vector3(1, 0, 0);
+		child(ef020, "sound").AddComponent<AudioSource>();
+		ef020.AddComponent<motion>();
+		ef020.AddComponent<chr_rot>();
+		ef020.AddComponent<chr_scale>();
+
+		// Prefab assets are not in the scene.
+		GameObject.scene.Clear();
+
+		Glb.Wk.game_system.gcam = new GameObject("GameCam");
+		for (int i = 0; i < 6; i++)
+		{
+			GSYS.cobj_data_obj[i] = new GameObject("chr" + i);
+			GSYS.cobj_ply_motion_name[i] = "wait" + i;
+		}
+		new GameObject("Particle2").AddComponent<ParticleScript2>();
+		play = new GameObject("PlayParticle").AddComponent<PlayParticle>();
+	}
+
+	static GameObject prefab(string path, float x, float y, float z)
+	{
+		GameObject obj = new GameObject(path.Split('/').Last());
+		obj.transform.position = new Vector3(x, y, z);
+		Resources.assets[path] = obj;
+		return obj;
+	}
+
+	static GameObject child(GameObject parent, string name)
+	{
+		GameObject obj = new GameObject(name);
+		obj.transform.parent = parent.transform;
+		return obj;
+	}
+
+	// Unity's call of a method on every component of every object in the scene.
+	static void send(string method)
+	{
+		foreach (GameObject obj in GameObject.scene.ToArray())
+		{
+			obj.SendMessage(method);
+		}
+	}
+
+	// An inspector field of PlayParticle, by its name; EffectDat takes EffectNo:EffectWait pairs.
+	static void set(string name, string value)
+	{
+		if (name == "EffectDat")
+		{
+			play.EffectDat = value.Split(',').Select(p => p.Split(':')).Select(p => new class_EffectDat { EffectNo = int.Parse(p[0]), EffectWait = int.Parse(p[1]) }).ToArray();
+			return;
+		}
+		object target = play;
+		string[] path = name.Split('.');
+		for (int i = 0; i < path.Length; i++)
+		{
+			FieldInfo f = target.GetType().GetField(path[i]) ?? throw new ArgumentException("PlayParticle has no field " + name);
+			if (i == path.Length - 1)
+			{
+				f.SetValue(target, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture));
+			}
+			target = f.GetValue(target);
+		}
+	}
+
+	static void print(string when, GameObject obj)
+	{
+		Console.WriteLine("{0}: {1}", when, obj.name);
+		Behaviour[] all = obj.GetComponentsInChildren<Behaviour>();
+		foreach (Transform t in obj.GetComponentsInChildren<Transform>())
+		{
+			Console.WriteLine("  {0} at {1} scale {2} layer {3}", t.gameObject.name, t.position, t.localScale, t.gameObject.layer);
+			foreach (Behaviour b in all.Where(b => b.gameObject == t.gameObject))
+			{
+				Console.WriteLine("    {0}{1} {2}", b.GetType().Name, b.enabled ? "" : " (disabled)", show(b));
+			}
+		}
+	}
+
+	static string show(object v)
+	{
+		if (v is Array a)
+		{
+			return "[" + string.Join("; ", a.Cast<object>().Select(show)) + "]";
+		}
+		if (v is float f)
+		{
+			return f.ToString("0.##", CultureInfo.InvariantCulture);
+		}
+		if (v is GameObject || v == null)
+		{
+			return v == null ? "null" : ((GameObject)v).name;
+		}
+		if (v is Behaviour || v is class_mv_dat)
+		{
+			return string.Join(" ", v.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Select(f => f.Name + "=" + show(f.GetValue(v))));
+		}
+		return string.Format(CultureInfo.InvariantCulture, "{0}", v);
+	}
+}
