@@ -11,12 +11,14 @@ using UnityEngine;
 public static class Host
 {
 	public static PlayParticle play;
-	// Each effect spawned, with the frame it came on.
-	public static readonly List<(int frame, GameObject obj)> spawned = new List<(int, GameObject)>();
+	// Each effect spawned, with the frame or the call that made it.
+	public static readonly List<(string when, GameObject obj)> spawned = new List<(string, GameObject)>();
+	static readonly string[] call_names = { "make_particle2", "particle_obj_req", "make_particle" };
 
 	public static void Main(string[] args)
 	{
 		run(args);
+		calls(args);
 	}
 
 	public static void run(string[] args)
@@ -31,7 +33,7 @@ public static class Host
 			{
 				frames = (int)(float.Parse(kv[1], CultureInfo.InvariantCulture) * 60);
 			}
-			else
+			else if (!call_names.Contains(kv[0]))
 			{
 				set(kv[0], kv[1]);
 			}
@@ -47,18 +49,46 @@ public static class Host
 		Time.deltaTime = 1f / 60;
 		for (int frame = 1; frame <= frames; frame++)
 		{
-			int before = GameObject.scene.Count;
-			send("Update");
-			foreach (GameObject obj in GameObject.scene.Skip(before).Where(o => o.transform.parent == null).ToArray())
-			{
-				spawned.Add((frame, obj));
-				print("frame " + frame, obj);
-			}
+			report("frame " + frame, () => send("Update"));
 		}
 		Console.WriteLine("cam_layer {0}, req_efe_idx {1}", Glb.Wk.game_system.cam_layer, Glb.Wk.game_system.req_efe_idx);
 	}
 
-	static void build_scene()
+	// The three calls that the game's other scripts make, once each, as make_particle2=fname,par_name,x,y,z
+	// (with mo_flg false), particle_obj_req=fname and make_particle=x,y.
+	public static void calls(string[] args)
+	{
+		string[] req = option(args, 0, "efe/ef012,2D,0,0,0");
+		float[] at = req.Skip(2).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+		Vector3 pos = new Vector3(at[0], at[1], at[2]);
+		ParticleScript2 script2 = (ParticleScript2)GameObject.Find("Particle2").GetComponent("ParticleScript2");
+		report(call_names[0], () => script2.make_particle2(req[0], at[0], at[1], at[2], 1, 1, 1, 0, 1,
+			Glb.Wk.game_system.now_act_ply_pos, pos, pos, 1, req[1], 0, false));
+		report(call_names[1], () => script2.particle_obj_req(option(args, 1, "efe/ef007")[0]));
+		float[] point = option(args, 2, "0,0").Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+		ParticleScript script = (ParticleScript)GameObject.Find("Particle").GetComponent("ParticleScript");
+		report(call_names[2], () => script.make_particle(point[0], point[1]));
+	}
+
+	static string[] option(string[] args, int call, string fallback)
+	{
+		string arg = args.LastOrDefault(a => a.StartsWith(call_names[call] + "="));
+		return (arg == null ? fallback : arg.Substring(call_names[call].Length + 1)).Split(',');
+	}
+
+	// Runs a step and prints each object that it adds to the scene.
+	static void report(string when, Action step)
+	{
+		int before = GameObject.scene.Count;
+		step();
+		foreach (GameObject obj in GameObject.scene.Skip(before).Where(o => o.transform.parent == null).ToArray())
+		{
+			spawned.Add((when, obj));
+			print(when, obj);
+		}
+	}
+
+	public static void build_scene()
 	{
 		GameObject.scene.Clear();
 		Resources.assets.Clear();
@@ -92,6 +122,10 @@ public static class Host
 		ef020.AddComponent<chr_rot>();
 		ef020.AddComponent<chr_scale>();
 
+		GameObject particle = new GameObject("particle");
+		particle.layer = 3;
+		child(particle, "spark").layer = 4;
+
 		// Prefab assets are not in the scene.
 		GameObject.scene.Clear();
 
@@ -103,6 +137,7 @@ public static class Host
 		}
 		new GameObject("Particle2").AddComponent<ParticleScript2>();
 		play = new GameObject("PlayParticle").AddComponent<PlayParticle>();
+		new GameObject("Particle").AddComponent<ParticleScript>().particle = particle;
 	}
 
 	static GameObject prefab(string path, float x, float y, float z)

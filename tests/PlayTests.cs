@@ -6,14 +6,14 @@ using Xunit;
 
 public class PlayTests
 {
-	static void near(Vector3 v, float x, float y, float z)
+	internal static void near(Vector3 v, float x, float y, float z)
 	{
 		Assert.Equal((x, y, z), ((float)System.Math.Round(v.x, 3), (float)System.Math.Round(v.y, 3), (float)System.Math.Round(v.z, 3)));
 	}
 
 	static string[] spawns()
 	{
-		return Host.spawned.Select(s => s.frame + " " + s.obj.name).ToArray();
+		return Host.spawned.Select(s => s.when + " " + s.obj.name).ToArray();
 	}
 
 	[Fact]
@@ -21,7 +21,7 @@ public class PlayTests
 	{
 		Glb.Wk.game_system.cam_layer = 9;
 		Host.run(new[] { "TragetArea=4", "EffectDat=7:30" });
-		Assert.Equal(new[] { "31 ef007(Clone)" }, spawns());
+		Assert.Equal(new[] { "frame 31 ef007(Clone)" }, spawns());
 		GameObject obj = Host.spawned[0].obj;
 		// The prefab's (1, 0.5, 2) mirrored in x, plus monster row 4, plus 5 in z.
 		near(obj.transform.position, -8.95f, -0.68f, 13.9f);
@@ -75,7 +75,7 @@ public class PlayTests
 	public void rengeki_plays_each_effect_once_a_hit_at_its_interval_then_ends()
 	{
 		Host.run(new[] { "Rengeki=true", "RengekiKaisuu=3", "RengekiKannkaku=20", "EffectDat=7:30,20:0" });
-		Assert.Equal(new[] { "1 ef020(Clone)", "21 ef020(Clone)", "31 ef007(Clone)", "41 ef020(Clone)", "52 ef007(Clone)", "72 ef007(Clone)" }, spawns());
+		Assert.Equal(new[] { "frame 1 ef020(Clone)", "frame 21 ef020(Clone)", "frame 31 ef007(Clone)", "frame 41 ef020(Clone)", "frame 52 ef007(Clone)", "frame 72 ef007(Clone)" }, spawns());
 		// Each hit offsets its own copy; the prefab keeps its values.
 		float[] x = Host.spawned.Select(s => s.obj.GetComponent("chr_mov")).OfType<chr_mov>().Select(c => c.mv_dat[0].x).ToArray();
 		Assert.Equal(new[] { -5.55f, -5.55f, -5.55f }, x);
@@ -87,6 +87,6 @@ public class PlayTests
 		int idx = Glb.Wk.game_system.req_efe_idx;
 		Host.run(new[] { "EffectDat=99:0,7:5" });
 		Assert.Equal(idx - 1, Glb.Wk.game_system.req_efe_idx);
-		Assert.Equal(new[] { "6 ef007(Clone)" }, spawns());
+		Assert.Equal(new[] { "frame 6 ef007(Clone)" }, spawns());
 	}
 }
