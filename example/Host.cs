@@ -10,7 +10,7 @@ using UnityEngine;
 
 public static class Host
 {
-	public static PlayParticle play;
+	static PlayParticle play;
 	// Each effect spawned, with the frame or the call that made it.
 	public static readonly List<(string when, GameObject obj)> spawned = new List<(string, GameObject)>();
 	static readonly string[] call_names = { "make_particle2", "particle_obj_req", "make_particle" };
