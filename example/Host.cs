@@ -59,13 +59,13 @@ public static class Host
 	public static void calls(string[] args)
 	{
 		string[] req = option(args, 0, "efe/ef012,2D,0,0,0");
-		float[] at = req.Skip(2).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+		float[] at = floats(req.Skip(2));
 		Vector3 pos = new Vector3(at[0], at[1], at[2]);
 		ParticleScript2 script2 = (ParticleScript2)GameObject.Find("Particle2").GetComponent("ParticleScript2");
 		report(call_names[0], () => script2.make_particle2(req[0], at[0], at[1], at[2], 1, 1, 1, 0, 1,
 			Glb.Wk.game_system.now_act_ply_pos, pos, pos, 1, req[1], 0, false));
 		report(call_names[1], () => script2.particle_obj_req(option(args, 1, "efe/ef007")[0]));
-		float[] point = option(args, 2, "0,0").Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+		float[] point = floats(option(args, 2, "0,0"));
 		ParticleScript script = (ParticleScript)GameObject.Find("Particle").GetComponent("ParticleScript");
 		report(call_names[2], () => script.make_particle(point[0], point[1]));
 	}
@@ -74,6 +74,11 @@ public static class Host
 	{
 		string arg = args.LastOrDefault(a => a.StartsWith(call_names[call] + "="));
 		return (arg == null ? fallback : arg.Substring(call_names[call].Length + 1)).Split(',');
+	}
+
+	static float[] floats(IEnumerable<string> values)
+	{
+		return values.Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
 	}
 
 	// Runs a step and prints each object that it adds to the scene.
@@ -209,9 +214,13 @@ public static class Host
 		{
 			return f.ToString("0.##", CultureInfo.InvariantCulture);
 		}
-		if (v is GameObject || v == null)
+		if (v == null)
 		{
-			return v == null ? "null" : ((GameObject)v).name;
+			return "null";
+		}
+		if (v is GameObject obj)
+		{
+			return obj.name;
 		}
 		if (v is Behaviour || v is class_mv_dat)
 		{

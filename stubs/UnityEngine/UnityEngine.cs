@@ -71,7 +71,7 @@ namespace UnityEngine
 			{
 				return array.Clone();
 			}
-			if (!component && (v == null || v is Object || v is string || !v.GetType().IsClass || !v.GetType().IsDefined(typeof(SerializableAttribute), false)))
+			if (!component && (v == null || !serialized(v.GetType())))
 			{
 				return v;
 			}
@@ -84,6 +84,12 @@ namespace UnityEngine
 				}
 			}
 			return c;
+		}
+
+		// A class that Unity's serializer holds by value: [Serializable], and not an Object or a string.
+		internal static bool serialized(Type t)
+		{
+			return t.IsClass && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false);
 		}
 	}
 
@@ -136,7 +142,7 @@ namespace UnityEngine
 				{
 					f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 				}
-				else if (f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && f.FieldType != typeof(string))
+				else if (serialized(f.FieldType))
 				{
 					f.SetValue(c, Activator.CreateInstance(f.FieldType));
 				}
