@@ -221,13 +221,14 @@ public class ParticleScript2 : MonoBehaviour
         Transform[] subTrans;
         AudioSource sound_source;
 
-        GameObject obj = (GameObject)Instantiate(Resources.Load(fname));
+        GameObject obj = (GameObject)Resources.Load(fname);
         if (!mo_flg)
         {
             vol = 0;
         }
         if (obj != null)
         {
+            obj = (GameObject)Instantiate(obj);
 
             // x_vec multiplies the prefab's own x: -1 mirrors it and 1 keeps it.
             obj.transform.position = new Vector3(obj.transform.position.x * x_vec,

@@ -14,8 +14,8 @@ public class class_Range
 }
 
 /// <summary>
-/// Selects the row offset into btl_mon_pos_dat. Middle is 9, Wide 18, Big 27, TNaga 36 and LBoss
-/// 45, checked in that order. Small has no branch of its own.
+/// Selects the row offset into btl_mon_pos_dat on each Play. Middle is 9, Wide 18, Big 27, TNaga 36
+/// and LBoss 45, checked in that order. Small has no branch of its own and gives 0.
 /// </summary>
 [Serializable]
 public class class_EmySize
@@ -290,6 +290,7 @@ public class PlayParticle : MonoBehaviour
 
 			//選ばれたモンスターに応じてオフセットを変化する
 			//キャラ側もオフセットを使うともっと楽だった気が・・・
+			mon_idx_ofs = 0;
 			if(TargetEnemy){
 				if(EmySize.Middle)
 				{
@@ -375,9 +376,10 @@ public class PlayParticle : MonoBehaviour
 				//１行目基準で2行目3行目に呼び出することにする
 				if(TargetEnemy)
 				{
-					// Example: 7 becomes 1. mon_idx_ofs is not added here, and the character side
-					// keeps the single-target position.
+					// Example: 7 becomes 1, then mon_idx_ofs is added. The character side keeps
+					// the single-target position.
 					tempolaryArea = ((TragetArea % 3));
+					tempolaryArea += mon_idx_ofs;
 					pos_ofs.x = btl_mon_pos_dat[tempolaryArea,0];
 					pos_ofs.y = btl_mon_pos_dat[tempolaryArea,1];
 					pos_ofs.z = btl_mon_pos_dat[tempolaryArea,2];

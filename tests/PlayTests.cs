@@ -43,7 +43,7 @@ public class PlayTests
 	[Theory]
 	[InlineData("TragetArea=4", -8.95f, -0.68f, 13.9f)]
 	[InlineData("Range.Tate=true TragetArea=4", -8.65f, 1.02f, 0.1f)]
-	[InlineData("Range.Yoko=true TragetArea=7 EmySize.Big=true", -6.85f, -0.68f, 13.9f)]
+	[InlineData("Range.Yoko=true TragetArea=7 EmySize.Big=true", -6.9f, -0.93f, 0.1f)]
 	[InlineData("Range.Zentai=true", -4.5f, 0.5f, 7f)]
 	[InlineData("Range.Zentai=true TargetChar=true", -8.7f, 0.5f, 7f)]
 	[InlineData("Range.Tate=true TargetEnemy=false TragetArea=4", -1.98f, 1.3f, -9.1f)]
@@ -54,6 +54,20 @@ public class PlayTests
 	{
 		Host.run(args.Split(' ').Append("EffectDat=7:0").ToArray());
 		near(Host.spawned.Single().obj.transform.position, x, y, z);
+	}
+
+	[Fact]
+	public void play_again_with_only_small_left_goes_back_to_the_small_rows()
+	{
+		Host.run(new[] { "EmySize.Middle=true", "EffectDat=7:0" });
+		GameObject obj = GameObject.Find("PlayParticle");
+		((PlayParticle)obj.GetComponent("PlayParticle")).EmySize.Middle = false;
+		GUI.click = new Vector3(Screen.width - 190, 80, 0);
+		obj.SendMessage("OnGUI");
+		GUI.click = null;
+		int before = GameObject.scene.Count;
+		obj.SendMessage("Update");
+		near(GameObject.scene[before].transform.position, -6.55f, 1.02f, 0.1f);
 	}
 
 	[Fact]

@@ -15,12 +15,13 @@ namespace UnityEngine
 		static readonly MethodInfo clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.NonPublic | BindingFlags.Instance);
 
 		// As Unity does: a new GameObject for the root and each child, each component copied with
-		// its arrays and [Serializable] objects; references to other Objects stay as they are.
+		// its arrays and [Serializable] objects; references to other Objects stay as they are. A null
+		// original throws, as in Unity.
 		public static Object Instantiate(Object original)
 		{
 			if (original == null)
 			{
-				return null;
+				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
 			GameObject obj = copy((GameObject)original, null);
 			obj.name = original.name + "(Clone)";
