@@ -43,15 +43,21 @@ public static class Host
 			int hits = play.Rengeki ? play.RengekiKaisuu : 1;
 			frames = play.EffectDat.Select(e => e.EffectWait).DefaultIfEmpty().Max() + Math.Max(hits - 1, 0) * play.RengekiKannkaku + 60;
 		}
-		GUI.click = new Vector3(Screen.width - 190, 80, 0);
-		send("OnGUI");
-		GUI.click = null;
+		press();
 		Time.deltaTime = 1f / 60;
 		for (int frame = 1; frame <= frames; frame++)
 		{
 			report("frame " + frame, () => send("Update"));
 		}
 		Console.WriteLine("cam_layer {0}, req_efe_idx {1}", Glb.Wk.game_system.cam_layer, Glb.Wk.game_system.req_efe_idx);
+	}
+
+	// The click on PlayParticle's "Play" button, for one round of OnGUI.
+	public static void press()
+	{
+		GUI.click = new Vector3(Screen.width - 190, 80, 0);
+		send("OnGUI");
+		GUI.click = null;
 	}
 
 	// The three calls that the game's other scripts make, once each, as make_particle2=fname,par_name,x,y,z

@@ -62,9 +62,7 @@ public class PlayTests
 		Host.run(new[] { "EmySize.Middle=true", "EffectDat=7:0" });
 		GameObject obj = GameObject.Find("PlayParticle");
 		((PlayParticle)obj.GetComponent("PlayParticle")).EmySize.Middle = false;
-		GUI.click = new Vector3(Screen.width - 190, 80, 0);
-		obj.SendMessage("OnGUI");
-		GUI.click = null;
+		Host.press();
 		int before = GameObject.scene.Count;
 		obj.SendMessage("Update");
 		near(GameObject.scene[before].transform.position, -6.55f, 1.02f, 0.1f);
