@@ -121,7 +121,7 @@ public class ParticleScript2 : MonoBehaviour
 					if(Glb.Wk.game_system.gameLibWork.btl_chr_area[mode - 1] >= 6)
 					{
 						// Gives a row from 0 to 2. Example: area 10 gives (10 - 6) % 3 = 1.
-						k = ((Glb.Wk.game_system.gameLibWork.btl_chr_area[mode - 1] - 6) % 3);
+						k = (Glb.Wk.game_system.gameLibWork.btl_chr_area[mode - 1] - 6) % 3;
 						jsScript2.mv_dat[i].x += pos[k,0];
 						jsScript2.mv_dat[i].y += pos[k,1];
 						jsScript2.mv_dat[i].z += pos[k,2];
@@ -399,8 +399,7 @@ public class ParticleScript2 : MonoBehaviour
     /// </summary>
     public GameObject particle_obj_req(String fname)
     {
-        GameObject obj = (GameObject)(Instantiate(Resources.Load(fname)));
-        return (obj);
+        return (GameObject)Instantiate(Resources.Load(fname));
     }
 
     // Update is called once per frame

@@ -234,7 +234,7 @@ public class PlayParticle : MonoBehaviour
 							// In the monster-target branch, the target is mirrored with x_vec -1,
 							// and tag2 and mvec are the same monster row. mode is TragetArea + 4,
 							// which makes obj_mov_set read btl_chr_area[TragetArea + 3].
-							child_script2.make_particle2("efe/ef" + String.Format("{0:D3}",(EffectDat[i].EffectNo)),
+							child_script2.make_particle2("efe/ef" + String.Format("{0:D3}", EffectDat[i].EffectNo),
 				                                                                     pos_ofs.x,pos_ofs.y,pos_ofs.z,
 		            			                                                         1.0f,1.0f,1.0f,
 		                 			                                                     0,-1,
@@ -244,7 +244,7 @@ public class PlayParticle : MonoBehaviour
 				                                                                         1.0f,String.Empty, TragetArea + 4,true);
 						//モンスター側のエフェクト
 						}else{
-                            child_script2.make_particle2("efe/ef" + String.Format("{0:D3}", (EffectDat[i].EffectNo)),
+                            child_script2.make_particle2("efe/ef" + String.Format("{0:D3}", EffectDat[i].EffectNo),
                                                                                      pos_ofs.x, pos_ofs.y, pos_ofs.z,
 		                                                                             1.0f, 1.0f, 1.0f,
 		                                                                             180, 1,
@@ -378,7 +378,7 @@ public class PlayParticle : MonoBehaviour
 				{
 					// Example: 7 becomes 1, then mon_idx_ofs is added. The character side keeps
 					// the single-target position.
-					tempolaryArea = ((TragetArea % 3));
+					tempolaryArea = TragetArea % 3;
 					tempolaryArea += mon_idx_ofs;
 					pos_ofs.x = btl_mon_pos_dat[tempolaryArea,0];
 					pos_ofs.y = btl_mon_pos_dat[tempolaryArea,1];
